@@ -1,0 +1,73 @@
+using UnityEngine;
+
+/// <summary>
+/// Pickup that grants the hitting tank a faster fire interval for itemTime seconds.
+/// </summary>
+public class ItemRapidFire : MonoBehaviour
+{
+    public float rapidIinterval = 0.5f;
+    public float itemTime = 3.0f;
+
+
+	void Start ()
+    {
+    }
+	
+	void Update ()
+    {
+	}
+
+    void OnTriggerEnter2D (Collider2D c)
+    {
+        var col = c.GetComponent<Bullet> ();
+
+        RapidChangeAction (col);
+        if (Manager.OnNetwork == 0 || Manager.OnNetwork == 2)
+        {
+            Destroy (c.gameObject);
+            Destroy (this.gameObject);
+        }
+        else
+        {
+            FindObjectOfType<MultiManager>().ItemDestroy(0, gameObject.name, col.playerType, col.name); 
+        }
+    }
+
+    void OnParticleCollision(GameObject c)
+    {
+        Transform parentTrans = c.transform.parent.transform.parent;
+        Bullet col = parentTrans.GetComponent<Bullet>();
+
+        RapidChangeAction (col);
+        if (Manager.OnNetwork == 0 || Manager.OnNetwork == 2)
+        {
+            Destroy (parentTrans.gameObject, parentTrans.GetComponent<Bullet>().lifeTime);
+            Destroy (this.gameObject);
+        }
+        else
+        {
+            // Type 1 marks a particle hit for MultiManager, matching the pickup's other handlers.
+            FindObjectOfType<MultiManager>().ItemDestroy(1, gameObject.name, col.playerType, col.name); 
+        }
+    }
+
+    private void RapidChangeAction (Bullet obj)
+    {
+        // Each mode has its own manager, so the same change is forwarded to Manager,
+        // TutorialManager or MultiManager.
+        if (Manager.OnNetwork == 0)
+        {
+            FindObjectOfType<Manager> ().ChangeRapidFire (obj.playerType, rapidIinterval, itemTime);
+        }
+        else if (Manager.OnNetwork == 2)
+        {
+            // The tutorial flag is set before the change is applied.
+            TutorialManager.tutorialRapid = true;
+            FindObjectOfType<TutorialManager>().ChangeRapidFire (obj.playerType, rapidIinterval, itemTime);
+        }
+        else
+        {
+            FindObjectOfType<MultiManager> ().ChangeRapidFire (obj.playerType, rapidIinterval, itemTime);
+        }
+    }
+}
