@@ -59,11 +59,12 @@ public class LobbyPlayer : NetworkLobbyPlayer
     {
         base.OnClientEnterLobby();
 
+        // Counted first, so SetUp sees this entry in playerCount.
+        LobbyPlayerList._instance.AddPlayerList(this);
         SetUp();
 
         // Reset to the origin, presumably so the list layout positions the entry.
         transform.position = Vector3.zero;
-        LobbyPlayerList._instance.AddPlayerList(this);
     }
     public override void OnStartAuthority()
     {

@@ -63,13 +63,13 @@ public class Player2 : NetworkBehaviour {
     }
 
     /// <summary>
-    /// Linear iTween move at speed 5; when it finishes it sends "MoveEnd" to this object.
+    /// Linear iTween move at speed 5; when it finishes it sends "CmdMoveEnd" to this object.
     /// </summary>
     public void Move(Vector3 movePos) {
         Hashtable hash = new Hashtable();
         hash.Add("speed", 5.0f);
         hash.Add("position", movePos);
-        hash.Add("oncomplete", "MoveEnd");
+        hash.Add("oncomplete", "CmdMoveEnd");
         hash.Add("oncompletetarget", this.gameObject);
         hash.Add("easeType", iTween.EaseType.linear);
         iTween.MoveTo(this.gameObject, hash);
