@@ -105,7 +105,8 @@ public static class Scenes
             {
                 GameObject b = Obj("TestBullet" + (k + 1));
                 b.AddComponent<SpriteRenderer>();
-                if (k == 1) { Laser(b, false); } else { Collider(b, 0.15f, false); }
+                Collider(b, 0.15f, false);
+                if (k == 1) { Laser(b, false); }
                 return b;
             });
         }

@@ -28,14 +28,11 @@ public class LobbyManager : NetworkLobbyManager
         }
     }
 
-    // マッチとホストから抜けて、ロビーシーンへ戻る
+    // マッチとホストから抜けて、ロビーシーン（トップメニュー）へ戻る
     public void SimpleBack()
     {
         LeaveMatch();
-        if (SceneManager.GetActiveScene().name != lobbyScene)
-        {
-            SceneManager.LoadScene(lobbyScene);
-        }
+        SceneManager.LoadScene(lobbyScene);
     }
 
     // マッチを探し、なければ作ってホストになる

@@ -63,9 +63,9 @@ public class Manager : MonoBehaviour {
     private static GameObject TankWithStand;
 
     /// <summary>
-    /// Guards against a second item loop. It is cleared when a loop starts and set back to 1 only
-    /// by the loop itself, once it sees OnBattle == 1 at the top of an iteration. The flag is
-    /// static, so its value carries over a scene reload.
+    /// Guards against a second item loop. It is cleared when a loop starts and set back to 1 by
+    /// the loop itself, once it sees OnBattle == 1 at the top of an iteration, or when the scene
+    /// is left, since the loop ends with it. The flag is static, so it carries over a scene reload.
     /// </summary>
     private static int HasItemCoroutine = 1;
 
@@ -309,6 +309,7 @@ public class Manager : MonoBehaviour {
 
     public void PushReturnStartSceneBtn(){
         UiCanvas.transform.FindChild("ContinueButton").gameObject.SetActive(false);
+        HasItemCoroutine = 1;
         SceneManager.LoadScene("StartScene");
     }
 
