@@ -32,7 +32,13 @@ public class Enemy : MonoBehaviour {
         while (true) {
             yield return new WaitForSeconds(Random.Range(shotWaitFrom, shotWaitTo));
             if (!CanAct() || !tank.canShot) { continue; }
-            int n = Random.Range(0, 3);
+            // プレイヤーのいる側の砲身を選ぶ (18 度で 7 進むと横に約 2.3 ずれる)
+            int n = 1;
+            Player player = FindObjectOfType<Player>();
+            if (player) {
+                float dx = player.transform.position.x - transform.position.x;
+                n = dx < -1.2f ? 0 : (dx > 1.2f ? 2 : 1);
+            }
             Transform turret = transform.Find("Tank-Turret");
             if (turret != null) {
                 turret.eulerAngles = new Vector3(0, 0, turretList[n]);

@@ -74,6 +74,10 @@ public class TutorialManager : MonoBehaviour {
             }
         }
         guideText.text = "Tutorial complete!";
+        // 最初のチュートリアル完了を相手1との1戦として記録し、レベル1を開放する
+        if (ManageData.LoadData.PlayerWin[0] == 0 && ManageData.LoadData.EnemyWin[0] == 0) {
+            ManageData.PlayerWin(1);
+        }
         returnButton.SetActive(true);
     }
 

@@ -150,7 +150,7 @@ public class OfflineTests : Play
         Assert.Contains("Tutorial complete", Until("complete", 30, 0.1f, "tap ShotCenter 300 100"));
         Assert.Equal(0, Find("EnemyTank1(Clone)").transform.position.x);
         Assert.Equal("HP 100", Find("PlayerHP").GetComponent<UnityEngine.UI.Text>().text);
-        Run("click ReturnButton");
-        Assert.Equal("StartScene", Engine.CurrentScene);
+        Assert.Contains("Level1", Run("click ReturnButton", "click StartButton"));
+        Assert.Equal(1, ManageData.LoadData.PlayerWin[0]);
     }
 }
