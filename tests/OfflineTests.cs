@@ -118,6 +118,16 @@ public class OfflineTests : Play
         Assert.Contains("PlayerHP: HP 100", Program.Show());
     }
 
+    [Fact]
+    public void ItemsComeAgainAfterABattleIsLeftEarly()
+    {
+        Battle();
+        HPManager.enemyHP = 0;
+        Run("wait 1.6", "click ReturnButton", "click StartButton", "click Level1", "wait 6");
+        Assert.Equal("BattleScene", Engine.CurrentScene);
+        Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Item"));
+    }
+
     [Theory]
     [InlineData(0, 0, "Draw", 0, 0)]
     [InlineData(40, 0, "You Win", 1, 0)]
