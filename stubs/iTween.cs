@@ -41,9 +41,6 @@ public class iTween
     public static void RotateAdd(GameObject target, Hashtable args) { Add(Kind.Rotate, target, args, true); }
     public static void ValueTo(GameObject target, Hashtable args) { Add(Kind.Value, target, args, false); }
 
-    public static void Stop(GameObject target) { tweens.RemoveAll(t => t.target == target); }
-    public static void Stop() { tweens.Clear(); }
-
     static void Add(Kind kind, GameObject target, Hashtable args, bool add)
     {
         if (target == null) return;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's math types: Vector2, Vector3, Quaternion, Color, Mathf, Random.
+// Stand-in for Unity's math types: Vector2, Vector3, Quaternion, Mathf, Random.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -116,23 +116,6 @@ public struct Quaternion
     public override bool Equals(object o) => o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;
     public override int GetHashCode() => HashCode.Combine(x, y, z, w);
     public override string ToString() => Mathf.F(x, y, z, w);
-}
-
-public struct Color
-{
-    public float r, g, b, a;
-    public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public static Color white => new Color(1, 1, 1);
-    public static Color black => new Color(0, 0, 0);
-    public static Color red => new Color(1, 0, 0);
-    public static Color green => new Color(0, 1, 0);
-    public static Color blue => new Color(0, 0, 1);
-    public static Color clear => new Color(0, 0, 0, 0);
-    public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-    public static bool operator !=(Color x, Color y) => !(x == y);
-    public override bool Equals(object o) => o is Color c && c == this;
-    public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-    public override string ToString() => "RGBA" + Mathf.F(r, g, b, a);
 }
 
 public static class Mathf

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using UnityEngine.Events;
 
 namespace UnityEngine
@@ -51,28 +50,17 @@ namespace UnityEngine
         {
             var d = new Dictionary<string, string>();
             if (File.Exists(FilePath))
-                foreach (var l in File.ReadAllLines(FilePath)) { int i = l.IndexOf('='); if (i > 0) d[Un(l[..i])] = Un(l[(i + 1)..]); }
+                foreach (var l in File.ReadAllLines(FilePath)) { int i = l.IndexOf('='); if (i > 0) d[l[..i]] = l[(i + 1)..]; }
             return d;
         }
-        static void Write(Dictionary<string, string> d)
-        {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllLines(FilePath, d.Select(kv => Esc(kv.Key) + "=" + Esc(kv.Value)));
-        }
-        static void Set(string key, string value) { var d = Read(); d[key] = value ?? ""; Write(d); }
-        static string Esc(string s) => s.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r");
-        static string Un(string s)
-        {
-            var b = new StringBuilder();
-            for (int i = 0; i < s.Length; i++) { char c = s[i]; if (c == '\\' && i + 1 < s.Length) { c = s[++i]; c = c == 'n' ? '\n' : c == 'r' ? '\r' : c; } b.Append(c); }
-            return b.ToString();
-        }
         public static int GetInt(string key, int defaultValue = 0) => Read().TryGetValue(key, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) ? i : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Read().TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
-        public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => Read().ContainsKey(key);
-        public static void DeleteAll() { if (File.Exists(FilePath)) File.Delete(FilePath); }
+        public static void SetInt(string key, int value)
+        {
+            var d = Read();
+            d[key] = value.ToString(CultureInfo.InvariantCulture);
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllLines(FilePath, d.Select(kv => kv.Key + "=" + kv.Value));
+        }
         public static void Save() { }
     }
 
@@ -80,8 +68,6 @@ namespace UnityEngine
     {
         static string S(object m) => m?.ToString() ?? "Null";
         public static void Log(object message) => Console.Out.WriteLine(S(message));
-        public static void LogWarning(object message) => Console.Error.WriteLine(S(message));
-        public static void LogError(object message) => Console.Error.WriteLine(S(message));
         public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
     }
 
@@ -89,7 +75,6 @@ namespace UnityEngine
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Player", "Enemy" };
         public static int NameToLayer(string layerName) => layerName == null ? -1 : Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] ?? "" : "";
     }
 
     // Orthographic: 600x1000 px screen, orthographicSize 5 gives 100 px a world unit.
@@ -102,21 +87,15 @@ namespace UnityEngine
         float Ppu => Screen.height / (2 * orthographicSize);
         public Vector3 ScreenToWorldPoint(Vector3 p) => transform.position + transform.rotation * new Vector3((p.x - Screen.width / 2f) / Ppu, (p.y - Screen.height / 2f) / Ppu, p.z);
         public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            var l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-            return new Vector3(l.x * Ppu + Screen.width / 2f, l.y * Ppu + Screen.height / 2f, l.z);
-        }
     }
 
-    public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
+    public class Light : Behaviour { public float intensity = 1; }
     public class AudioListener : Behaviour { }
     public class Canvas : Behaviour { }
-    public class Sprite : Object { }
     public class Renderer : Component { public bool enabled { get; set; } = true; }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
+    public class SpriteRenderer : Renderer { }
     public class Rigidbody2D : Component { }
-    public class Collider2D : Behaviour { public bool isTrigger; }
+    public class Collider2D : Behaviour { }
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
 
     // collision and beamLength are stand-in extras: a colliding system is a beam along transform.right.
@@ -144,11 +123,9 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.UI
 {
-    public class Text : MonoBehaviour { public string text = ""; public Color color = Color.white; }
-    public class Image : MonoBehaviour { public Sprite sprite; public Color color = Color.white; }
+    public class Text : MonoBehaviour { public string text = ""; }
     public class Button : MonoBehaviour
     {
-        public bool interactable = true;
         public ButtonClickedEvent onClick = new();
         public class ButtonClickedEvent : UnityEvent { }
     }
@@ -159,7 +136,7 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public class EventSystem : MonoBehaviour { public static EventSystem current { get; set; } }
+    public class EventSystem : MonoBehaviour { }
     public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
     public class PointerEventData : BaseEventData
     {
@@ -173,7 +150,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() => name != null;
     }
 
     public static class SceneManager

@@ -9,15 +9,11 @@ namespace UnityEngine.Networking
 {
     [AttributeUsage(AttributeTargets.Method)] public class CommandAttribute : Attribute { public int channel; }
     [AttributeUsage(AttributeTargets.Method)] public class ClientRpcAttribute : Attribute { public int channel; }
-    [AttributeUsage(AttributeTargets.Field)] public class SyncVarAttribute : Attribute { public string hook; }
-    [AttributeUsage(AttributeTargets.Method)] public class ServerAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Method)] public class ClientAttribute : Attribute { }
 
     public struct NetworkInstanceId : IEquatable<NetworkInstanceId>
     {
         public NetworkInstanceId(uint value) { Value = value; }
         public uint Value { get; }
-        public bool IsEmpty() { return Value == 0; }
         public static bool operator ==(NetworkInstanceId a, NetworkInstanceId b) { return a.Value == b.Value; }
         public static bool operator !=(NetworkInstanceId a, NetworkInstanceId b) { return a.Value != b.Value; }
         public bool Equals(NetworkInstanceId other) { return Value == other.Value; }
@@ -65,7 +61,6 @@ namespace UnityEngine.Networking
         public bool isServer => NetworkServer.active;
         public bool isClient => NetworkServer.active;
         public bool isLocalPlayer { get; internal set; }
-        public bool hasAuthority { get; internal set; }
         public NetworkConnection connectionToClient { get; internal set; }
         public NetworkInstanceId netId => IdOf(gameObject);
         public int dirtyCount; // stand-in extra: how many times SetDirtyBit was called
@@ -73,19 +68,10 @@ namespace UnityEngine.Networking
         public void SetDirtyBit(uint dirtyBit) { dirtyCount++; }
         public virtual void OnStartServer() { }
         public virtual void OnStartClient() { }
-        public virtual void OnStartLocalPlayer() { }
         public virtual void OnStartAuthority() { }
     }
 
     public class NetworkTransform : NetworkBehaviour { }
-
-    public class NetworkIdentity : MonoBehaviour
-    {
-        public bool localPlayerAuthority, serverOnly;
-        public NetworkInstanceId netId => NetworkBehaviour.IdOf(gameObject);
-        public bool isServer => NetworkServer.active;
-        public bool isClient => NetworkServer.active;
-    }
 
     public class NetworkStartPosition : MonoBehaviour { }
 
@@ -95,7 +81,6 @@ namespace UnityEngine.Networking
         public static string networkSceneName = "";
         public bool dontDestroyOnLoad = true;
         public string matchName = "default";
-        public uint matchSize = 4;
         public NetworkMatch matchMaker;
         public MatchInfo matchInfo;
         public List<MatchInfoSnapshot> matches;
@@ -185,12 +170,10 @@ namespace UnityEngine.Networking
         public virtual void OnMatchList(bool success, string extendedInfo, List<MatchInfoSnapshot> matchList) { matches = matchList; }
         public virtual void OnMatchJoined(bool success, string extendedInfo, MatchInfo matchInfo) { if (success) this.matchInfo = matchInfo; }
         public virtual void OnDropConnection(bool success, string extendedInfo) { }
-        public virtual void OnDestroyMatch(bool success, string extendedInfo) { }
         public virtual void OnServerSceneChanged(string sceneName) { }
         public virtual void OnServerAddPlayer(NetworkConnection conn, short playerControllerId) { }
         public virtual void OnServerDisconnect(NetworkConnection conn) { }
         public virtual void OnClientConnect(NetworkConnection conn) { }
-        public virtual void OnClientDisconnect(NetworkConnection conn) { }
         public virtual void OnStartHost() { }
         public virtual void OnStopHost() { }
     }
@@ -249,6 +232,5 @@ namespace UnityEngine.Networking.Match
         }
 
         public void DropConnection(NetworkID netId, NodeID dropNodeId, int requestDomain, BasicResponseDelegate callback) { callback?.Invoke(true, ""); }
-        public void DestroyMatch(NetworkID netId, int requestDomain, BasicResponseDelegate callback) { callback?.Invoke(true, ""); }
     }
 }

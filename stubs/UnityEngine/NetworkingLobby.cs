@@ -8,7 +8,7 @@ namespace UnityEngine.Networking
 {
     public class NetworkLobbyPlayer : NetworkBehaviour
     {
-        [SyncVar] public bool readyToBegin;
+        public bool readyToBegin;
         public byte slot;
 
         public void SendReadyToBeginMessage() { SetReady(true); }
@@ -37,7 +37,7 @@ namespace UnityEngine.Networking
         public NetworkLobbyPlayer lobbyPlayerPrefab;
         public GameObject gamePlayerPrefab;
         public string lobbyScene = "", playScene = "";
-        public int minPlayers = 2, maxPlayers = 4, maxPlayersPerConnection = 1;
+        public int minPlayers = 2, maxPlayers = 4;
         public NetworkLobbyPlayer[] lobbySlots = new NetworkLobbyPlayer[0];
 
         public override NetworkClient StartHost()
@@ -67,16 +67,15 @@ namespace UnityEngine.Networking
             Spawn(p.gameObject, conn);
         }
 
-        // OnStartServer, OnStartClient on each NetworkBehaviour, then for this device's own OnStartLocalPlayer, OnStartAuthority
+        // OnStartServer, OnStartClient on each NetworkBehaviour, then for this device's own OnStartAuthority
         static void Spawn(GameObject go, NetworkConnection conn)
         {
             bool local = conn.connectionId == 0;
             NetworkBehaviour[] bs = go.GetComponents<NetworkBehaviour>().ToArray();
-            foreach (NetworkBehaviour b in bs) { b.isLocalPlayer = b.hasAuthority = local; b.connectionToClient = conn; }
+            foreach (NetworkBehaviour b in bs) { b.isLocalPlayer = local; b.connectionToClient = conn; }
             foreach (NetworkBehaviour b in bs) b.OnStartServer();
             foreach (NetworkBehaviour b in bs) b.OnStartClient();
             if (!local) return;
-            foreach (NetworkBehaviour b in bs) b.OnStartLocalPlayer();
             foreach (NetworkBehaviour b in bs) b.OnStartAuthority();
         }
 

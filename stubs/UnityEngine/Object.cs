@@ -63,7 +63,6 @@ public sealed class GameObject : Object
 
     public bool activeSelf => active;
     public bool activeInHierarchy => !prefab && active && (transform.par is null || transform.par.go.activeInHierarchy);
-    public bool CompareTag(string t) => tag == t;
     public void SetActive(bool value)
     {
         if (active == value) return;
@@ -74,13 +73,6 @@ public sealed class GameObject : Object
     public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
     public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
     public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-    public T GetComponentInChildren<T>(bool includeInactive = false)
-    {
-        if (!includeInactive && !activeInHierarchy) return default;
-        var c = GetComponent<T>();
-        foreach (var k in transform.kids) if (c is null) c = k.go.GetComponentInChildren<T>(includeInactive);
-        return c;
-    }
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
     public Component AddComponent(Type componentType)
     {
@@ -107,11 +99,9 @@ public class Component : Object
     public GameObject gameObject => go;
     public Transform transform => go?.transform;
     public string tag { get => go.tag; set => go.tag = value; }
-    public bool CompareTag(string t) => go.tag == t;
     public T GetComponent<T>() => go.GetComponent<T>();
     public Component GetComponent(Type type) => go.GetComponent(type);
     public T[] GetComponents<T>() => go.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
     public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
 }
@@ -121,18 +111,14 @@ public class Behaviour : Component
     bool en = true;
     [NonSerialized] internal bool awoken, started, on;
     public bool enabled { get => en; set { if (en == value) return; en = value; Engine.EnabledChanged(this); } }
-    public bool isActiveAndEnabled => en && go is not null && go.activeInHierarchy;
 }
 
 public class MonoBehaviour : Behaviour
 {
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine);
-    public void StopCoroutine(Coroutine routine) { if (routine is not null) routine.done = true; }
-    public void StopCoroutine(IEnumerator routine) => Engine.StopCo(this, routine);
-    public void StopAllCoroutines() => Engine.StopCo(this, null);
 }
 
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     internal Vector3 lp, ls = Vector3.one;
     internal Quaternion lr = Quaternion.identity;
@@ -174,13 +160,11 @@ public class Transform : Component, IEnumerable
         return t;
     }
     public Transform FindChild(string n) => Find(n);
-    public void Translate(Vector3 translation, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? rotation * translation : translation;
     public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
     {
         var q = Quaternion.Euler(eulers);
         if (relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
     }
-    public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
     internal Transform Become(Type t)
     {
@@ -211,8 +195,3 @@ public sealed class WaitForSeconds : YieldInstruction
 
 public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 public enum Space { World = 0, Self = 1 }
-[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-public abstract class PropertyAttribute : Attribute { }
-public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
