@@ -287,10 +287,8 @@ public static class Scenes
         GameObject cont = Hidden(Ui("ContinueButton", ui.transform));
         Btn("RestartButton", cont.transform, m.PushReStartBtn, "Restart");
         Btn("ReturnButton", cont.transform, m.PushReturnStartSceneBtn, "Back");
-        GameObject move;
         GameObject[] shots;
-        Inputs(ui.transform, hp, out move, out shots);
-        m.inputMove = move;
+        Inputs(ui.transform, hp, out m.inputMove, out shots);
         m.inputShotLeft = shots[0];
         m.inputShotCenter = shots[1];
         m.inputShotRight = shots[2];
