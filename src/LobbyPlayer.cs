@@ -26,8 +26,8 @@ public class LobbyPlayer : NetworkLobbyPlayer
 
     public void LocalSetUp()
     {
-        // Count 1 means this is the first entry in the list, labelled as the local player.
-        if (LobbyPlayerList.playerCount == 1)
+        // Labelled by ownership, not by list order: a joining client lists the host's entry first.
+        if (isLocalPlayer)
         {
             // The full-width spaces pad the label to line up with "Opponent".
             playerName.text = "You　　　";
@@ -41,7 +41,7 @@ public class LobbyPlayer : NetworkLobbyPlayer
 
     public void SetUp()
     {
-        if (LobbyPlayerList.playerCount == 1)
+        if (isLocalPlayer)
         {
             playerName.text = "You　　　";
         }
@@ -59,12 +59,11 @@ public class LobbyPlayer : NetworkLobbyPlayer
     {
         base.OnClientEnterLobby();
 
-        // Counted first, so SetUp sees this entry in playerCount.
-        LobbyPlayerList._instance.AddPlayerList(this);
         SetUp();
 
         // Reset to the origin, presumably so the list layout positions the entry.
         transform.position = Vector3.zero;
+        LobbyPlayerList._instance.AddPlayerList(this);
     }
     public override void OnStartAuthority()
     {

@@ -280,8 +280,10 @@ public class Manager : MonoBehaviour {
         }
 
         UiCanvas.transform.FindChild("ContinueButton").gameObject.SetActive(true);
-        // The stands begin spinning and the ad shows only after the full 3 s result sequence.
+        // The stands begin spinning and the ad shows only after the full 3 s result sequence, and
+        // not at all once a restart has begun the next round.
         yield return new WaitForSeconds(1.5F);
+        if (OnBattle == 0) { yield break; }
         RatateObj(PlayerWithStand);
         RatateObj(EnemyWithStand);
         RatateObj(PlayerTearWithStand);

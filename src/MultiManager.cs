@@ -66,6 +66,14 @@ public class MultiManager : NetworkBehaviour {
 	void Update()
 	{
 	}
+
+	// The item loop and the battle's tanks go with the scene, however it is left, so the next
+	// match starts both again, as after DispResultScene.
+	void OnDestroy()
+	{
+		HasItemCoroutine = 1;
+		playerTanks = new List<Tank>();
+	}
 	
 	// プレイヤーを追加する
 	public static void AddTank(GameObject tank)
@@ -77,13 +85,14 @@ public class MultiManager : NetworkBehaviour {
 	//ゲーム開始前に実行される関数
 	void StartNewGame ()
 	{
-		// Caps the list at two, so tanks already added through AddTank are not added again.
-		if(player_1 != null && playerTanks.Count < 2)
+		// Tanks already listed through AddTank are not added again; player 1's goes first, so that
+		// index 0 is player 1's tank and 1 player 2's.
+		if(player_1 != null && !playerTanks.Contains(player_1.GetComponent<Tank>()))
 		{
-			playerTanks.Add(player_1.GetComponent<Tank>());
+			playerTanks.Insert(0, player_1.GetComponent<Tank>());
 		}
 
-		if(player_2 != null && playerTanks.Count < 2)
+		if(player_2 != null && !playerTanks.Contains(player_2.GetComponent<Tank>()))
 		{
 			playerTanks.Add(player_2.GetComponent<Tank>());
 		}
@@ -93,6 +102,7 @@ public class MultiManager : NetworkBehaviour {
 		// カウントダウン用テキストを取得
 		RectTransform textTransform = UiCanvas.transform.FindChild("CountDown").GetComponent<RectTransform>();
 		textComponent = UiCanvas.transform.FindChild("CountDown").GetComponent<Text>();
+		textComponent.gameObject.SetActive(true);
 		StartCoroutine(MultiCountdownCoroutine());
 
 		//OnBattle初期化
@@ -102,7 +112,7 @@ public class MultiManager : NetworkBehaviour {
 		itemNo = 0;
 
 		// The static flag keeps the host to one spawn loop across restarts. It is set back to 1
-		// when the loop exits or when DispResultScene runs.
+		// when the loop exits, when DispResultScene runs, or when this manager goes with its scene.
 		if(isServer && HasItemCoroutine == 1)
 		{
 			//アイテムコルーチン開始
@@ -191,6 +201,9 @@ public class MultiManager : NetworkBehaviour {
 		
 		if (playerTanks[1])
 			Destroy(playerTanks[1].gameObject);
+
+		// The destroyed tanks leave the list, as in DispResultScene.
+		playerTanks = new List<Tank>();
 		
 		StartNewGame();
 	}

@@ -17,6 +17,8 @@ public class Player2 : NetworkBehaviour {
     void Update() {
         // Static, so it holds the transform of whichever Player2 ran Update last.
         playerPos = transform;  // 自分の位置
+        // A networked tank answers only its own player's taps; an unspawned one (the test scene's) answers this device.
+        if (isClient && !isLocalPlayer) { return; }
         if (Input.GetMouseButton(0)) {
             // カメラから見たタップ座標を取得
             Vector3 wPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -47,6 +49,8 @@ public class Player2 : NetworkBehaviour {
                     } else if (wPos.x > 1.0f && wPos.x <= 3.0f) {
                         n = 2;
                     }
+                    // A tap outside the three bands picks no barrel.
+                    if (n == -1) { return; }
                     // 砲台の向きを指定方向へ変更
                     for (int i = 0; i < transform.childCount; ++i) {
                         Transform obj = transform.GetChild(i);

@@ -9,8 +9,8 @@ using UnityEngine.UI;
 /// </summary>
 public class ResultManager : MonoBehaviour {
 	/// <summary>
-	/// Read as 0 draw, 1 and 4 player win, 2 and 3 enemy win; 1 and 2 show "You Win" and anything
-	/// else "You Lose".
+	/// Read as 0 draw, 1 and 4 player 1 (the player stand) won, 2 and 3 player 2 (the enemy stand)
+	/// won; 1 and 2 are this device's own wins and show "You Win", anything else "You Lose".
 	/// </summary>
 	public static int battleResult;
 	public UnityAdsScript UnityAds;

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -126,6 +127,20 @@ public class OfflineTests : Play
         Run("wait 1.6", "click ReturnButton", "click StartButton", "click Level1", "wait 6");
         Assert.Equal("BattleScene", Engine.CurrentScene);
         Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Item"));
+    }
+
+    [Fact]
+    public void RestartBeforeTheAdLeavesTheNewRoundWithoutIt()
+    {
+        Battle();
+        HPManager.enemyHP = 0;
+        Run("wait 1.6", "click RestartButton");
+        var shown = new StringWriter();
+        TextWriter stdout = System.Console.Out;
+        System.Console.SetOut(shown);
+        Run("wait 2");
+        System.Console.SetOut(stdout);
+        Assert.DoesNotContain("UnityAds", shown.ToString());
     }
 
     [Theory]

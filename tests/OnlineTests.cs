@@ -31,6 +31,16 @@ public class OnlineTests : Play
         string again = Run("click MultiButton", "peer join");
         Assert.Contains("LobbyPanel1/LobbyPlayer(Clone)/Name: You", again);
         Assert.Contains("LobbyPanel2/LobbyPlayer(Clone)/Name: Opponent", again);
+
+        // As a joining client sees it: the other player's entry enters first, then its own, which then gains authority.
+        LobbyPlayer mine = GameObject.Find("LobbyPanel1").transform.GetChild(0).GetComponent<LobbyPlayer>();
+        LobbyPlayer theirs = GameObject.Find("LobbyPanel2").transform.GetChild(0).GetComponent<LobbyPlayer>();
+        LobbyPlayerList.playerCount = 0;
+        theirs.OnClientEnterLobby();
+        mine.OnClientEnterLobby();
+        mine.OnStartAuthority();
+        Assert.Equal("Opponent", theirs.playerName.text);
+        Assert.StartsWith("You", mine.playerName.text);
     }
 
     [Fact]
@@ -68,6 +78,16 @@ public class OnlineTests : Play
         Assert.Equal(1, ManageData.LoadData.MultiRecord[0]);
         Assert.Contains("multiEL/Text1: 1", Run("click BackButton", "click RecordButton"));
         Assert.Contains("Searching", Run("click RecordBackButton", "click MultiButton"));
+    }
+
+    [Fact]
+    public void AMatchTheOpponentLeftDoesNotSpoilTheNext()
+    {
+        Online();
+        Run("wait 2", "peer leave", "click DisConnectButton", "click MultiButton", "peer join", "click ReadyButton", "peer ready");
+        Assert.Contains("CountDown: 2", Run("wait 2.5", "tap ShotPanel1/Center 300 100"));
+        Assert.Null(Find("Bullet_0_0"));
+        Assert.Contains("Item_0 (", Until("Item_0 (", 10, 0.1f));
     }
 
     [Theory]

@@ -37,5 +37,12 @@ public class TestSceneTests : Play
         GameObject bullet = Find("Bullet0(Clone)");
         Engine.Run(0.3f);
         Assert.True(bullet.transform.position.x < 2.6f && bullet.transform.position.y < 2.5f);
+
+        // While this device hosts a match, the tank is not its player and ignores its taps.
+        Program.Start("StartScene");
+        Run("click MultiButton");
+        Engine.LoadScene("TestScene");
+        Run("mouse 590 800", "wait 1");
+        Assert.Equal(new Vector3(0, 3, 0), Find("TopTank").transform.position);
     }
 }
