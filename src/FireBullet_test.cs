@@ -28,7 +28,7 @@ public class FireBullet_test : MonoBehaviour
 
     public void FireButtonPush ()
     {
-        GameObject bullet = (GameObject)Instantiate (Bullet, new Vector3(0f, -5f, 0f), Quaternion.Euler (0f, 0f, 270f));
+        GameObject bullet = Instantiate (Bullet, new Vector3(0f, -5f, 0f), Quaternion.Euler (0f, 0f, 270f));
         // On arrival the tween calls DestroyBullet on this object with the bullet itself as the
         // argument, so the callback name must match a method here.
         iTween.MoveTo (bullet, iTween.Hash ("position", new Vector3 (0f, 5f, 0f), "time", lifeTime, "oncomplete", "DestroyBullet", "oncompletetarget", this.gameObject, "oncompleteparams", bullet, "easeType", "easeInQuad"));
@@ -46,7 +46,7 @@ public class FireBullet_test : MonoBehaviour
     {
         // Random.Range with ints excludes the upper bound, so the tilt is -5 to 4 degrees.
         int startRand = Random.Range (-5, 5);
-        GameObject bullet2 = (GameObject)Instantiate (Bullet2, new Vector3 (0f, -5f, 0f), Quaternion.Euler (0f, 0f, 90 + startRand));
+        GameObject bullet2 = Instantiate (Bullet2, new Vector3 (0f, -5f, 0f), Quaternion.Euler (0f, 0f, 90 + startRand));
         // The child's particle rotation is in radians, so the same degree offset is converted to
         // keep the laser aligned with the tilted bullet.
         bullet2.transform.FindChild ("BulletRazer").GetComponent<ParticleSystem> ().startRotation = Mathf.Deg2Rad * startRand;
@@ -55,7 +55,7 @@ public class FireBullet_test : MonoBehaviour
 
     public void FireButtonPush3 ()
     {
-        GameObject Obj3a = (GameObject)Instantiate (Bullet3, new Vector3(0f, -5f, 0f), Quaternion.Euler (0f, 0f, 270f));
+        GameObject Obj3a = Instantiate (Bullet3, new Vector3(0f, -5f, 0f), Quaternion.Euler (0f, 0f, 270f));
         iTween.MoveTo (Obj3a, iTween.Hash ("position", new Vector3 (0f, 5f, 0f), "time", bullet3Speed, "oncomplete", "DestroyBullet3", "oncompletetarget", this.gameObject, "oncompleteparams", Obj3a, "easeType", "linear"));
     }
 
@@ -66,7 +66,7 @@ public class FireBullet_test : MonoBehaviour
 
     public void FireButtonPush4 ()
     {
-        GameObject Obj3a = (GameObject)Instantiate (Bullet4, new Vector3(0f, -5f, 0f), Quaternion.Euler (0f, 0f, 270f));
+        GameObject Obj3a = Instantiate (Bullet4, new Vector3(0f, -5f, 0f), Quaternion.Euler (0f, 0f, 270f));
         // Bullet4 reuses bullet3Speed as its travel time.
         iTween.MoveTo (Obj3a, iTween.Hash ("position", new Vector3 (0f, 5f, 0f), "time", bullet3Speed, "oncomplete", "DestroyBullet4", "oncompletetarget", this.gameObject, "oncompleteparams", Obj3a, "easeType", "linear"));
     }
@@ -78,7 +78,7 @@ public class FireBullet_test : MonoBehaviour
 
     public void FireButtonPush5 ()
     {
-        GameObject Obj3a = (GameObject)Instantiate (Bullet5, new Vector3(0f, -5f, 0f), Quaternion.identity);
+        GameObject Obj3a = Instantiate (Bullet5, new Vector3(0f, -5f, 0f), Quaternion.identity);
         iTween.MoveTo (Obj3a, iTween.Hash ("position", new Vector3 (0f, 5f, 0f), "time", bullet5Speed, "oncomplete", "DestroyBullet5", "oncompletetarget", this.gameObject, "oncompleteparams", Obj3a, "easeType", "linear"));
     }
 

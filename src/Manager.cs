@@ -130,7 +130,7 @@ public class Manager : MonoBehaviour {
         SpotlightCenter.gameObject.SetActive(false);
         //--勝利表示非表示ここまで--
 
-        PlayerTank = (Tank)Instantiate(Tank[0], new Vector3(0,-4,0), Quaternion.identity);
+        PlayerTank = Instantiate(Tank[0], new Vector3(0,-4,0), Quaternion.identity);
                 //プレイヤーの操作
         inputMove.SetActive(true);
         inputShotLeft.SetActive(true);
@@ -145,15 +145,15 @@ public class Manager : MonoBehaviour {
         //prefabから敵戦車複製
         if (CurrentState.SelectedStory == 1)
         {
-            EnemyTank = (Tank)Instantiate(Tank[1], new Vector3(0, 3.0F, 0), Quaternion.identity);
+            EnemyTank = Instantiate(Tank[1], new Vector3(0, 3.0F, 0), Quaternion.identity);
         }
         else if (CurrentState.SelectedStory == 2)
         {
-            EnemyTank = (Tank)Instantiate(Tank[2], new Vector3(0, 3.0F, 0), Quaternion.identity);
+            EnemyTank = Instantiate(Tank[2], new Vector3(0, 3.0F, 0), Quaternion.identity);
         }
         else if (CurrentState.SelectedStory == 3)
         {
-            EnemyTank = (Tank)Instantiate(Tank[3], new Vector3(0, 3.0F, 0), Quaternion.identity);
+            EnemyTank = Instantiate(Tank[3], new Vector3(0, 3.0F, 0), Quaternion.identity);
         }
         
         HPManager.InitializeHP();
@@ -353,14 +353,11 @@ public class Manager : MonoBehaviour {
 			GameObject obj;
 			// Item types split 50% bullet, 30% HP recovery and 20% rapid fire.
 			if (itemClassification <0.5F){
-				ItemBullet objInstance = CreateItemBulletChange(appearancePosition);
-				obj = objInstance.gameObject;
+				obj = CreateItemBulletChange(appearancePosition).gameObject;
 			} else 	if (itemClassification <0.8F){
-			 	ItemRecoverHP objInstance = CreateItemRecoverHP(appearancePosition);
-				obj = objInstance.gameObject;
+				obj = CreateItemRecoverHP(appearancePosition).gameObject;
 			} else {
-				ItemRapidFire objInstance = CreateItemRapidFire(appearancePosition);
-				obj = objInstance.gameObject;
+				obj = CreateItemRapidFire(appearancePosition).gameObject;
 			}
 
 			// Drifts from x=3, y=p to x=-3, y=-p over its lifetime. It is destroyed at the same
@@ -376,8 +373,7 @@ public class Manager : MonoBehaviour {
 		// The integer overload excludes the upper bound, so this gives 0–4, one for each of the
 		// five itemBullet slots.
 		ItemNo = Random.Range (0, 5);
-		ItemBullet Destroyable = (ItemBullet) Instantiate(itemBullet[ItemNo], new Vector3(3.0F, appearancePosition, 0), Quaternion.identity);
-		return Destroyable;
+		return Instantiate(itemBullet[ItemNo], new Vector3(3.0F, appearancePosition, 0), Quaternion.identity);
 	}
 	
 	//--体力を回復するアイテムを生成する--
@@ -393,8 +389,7 @@ public class Manager : MonoBehaviour {
 		} else {
 			ItemNo = 2;
 		}
-		ItemRecoverHP Destroyable = (ItemRecoverHP) Instantiate(itemRecoverHP[ItemNo], new Vector3(3.0F, appearancePosition, 0), Quaternion.identity);
-		return Destroyable;
+		return Instantiate(itemRecoverHP[ItemNo], new Vector3(3.0F, appearancePosition, 0), Quaternion.identity);
 	}
 	
 	//--連射力(弾速)を上げるアイテムを生成する--
@@ -410,8 +405,7 @@ public class Manager : MonoBehaviour {
 		} else {
 			ItemNo = 2;
 		}
-		ItemRapidFire Destroyable = (ItemRapidFire) Instantiate(itemRapidFire[ItemNo], new Vector3(3.0F, appearancePosition, 0), Quaternion.identity);
-		return Destroyable;
+		return Instantiate(itemRapidFire[ItemNo], new Vector3(3.0F, appearancePosition, 0), Quaternion.identity);
 	}
 	
 	//--アイテムを入手したときのコルーチン--

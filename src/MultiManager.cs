@@ -78,8 +78,7 @@ public class MultiManager : NetworkBehaviour {
 	// プレイヤーを追加する
 	public static void AddTank(GameObject tank)
 	{
-		Tank temp = tank.GetComponent<Tank>();
-		playerTanks.Add(temp);
+		playerTanks.Add(tank.GetComponent<Tank>());
 	}
 
 	//ゲーム開始前に実行される関数
@@ -100,7 +99,6 @@ public class MultiManager : NetworkBehaviour {
 		HPManager.InitializeHP();
 		
 		// カウントダウン用テキストを取得
-		RectTransform textTransform = UiCanvas.transform.FindChild("CountDown").GetComponent<RectTransform>();
 		textComponent = UiCanvas.transform.FindChild("CountDown").GetComponent<Text>();
 		textComponent.gameObject.SetActive(true);
 		StartCoroutine(MultiCountdownCoroutine());
@@ -306,11 +304,11 @@ public class MultiManager : NetworkBehaviour {
 			//Instantiateとは「インスタンス化」と言う意味で、一つのオブジェクトの雛形から複製を作ります。
 			//複製するオブジェクトを今回はランダムで出現させたい為プレハブという物をつくりました。
 			//Itemを一つ作るとInstantiateで複製されより沢山オブジェクトが増えます。
-			ItemBullet itemClone = ((ItemBullet)Instantiate(
+			ItemBullet itemClone = Instantiate(
 				//生成するクローン元は引数noで決まる
 				itemBullet[no],
 				new Vector3(3f, appearancePosition, 0f),
-				Quaternion.identity));
+				Quaternion.identity);
 			//クローンを作ったのみなので以下は任意です
 			GameObject itemObj = itemClone.gameObject;
 			// Other clients look items up by this name through GameObject.Find in
@@ -336,11 +334,11 @@ public class MultiManager : NetworkBehaviour {
 		//Instantiateとは「インスタンス化」と言う意味で、一つのオブジェクトの雛形から複製を作ります。
 		//複製するオブジェクトを今回はランダムで出現させたい為プレハブという物をつくりました。
 		//Itemを一つ作るとInstantiateで複製されより沢山オブジェクトが増えます。
-		ItemRecoverHP itemClone = ((ItemRecoverHP)Instantiate(
+		ItemRecoverHP itemClone = Instantiate(
 			//生成するクローン元は引数noで決まる
 			itemRecoverHP[no],
 			new Vector3(3f, appearancePosition, 0f),
-			Quaternion.identity));
+			Quaternion.identity);
 		//クローンを作ったのみなので以下は任意です
 		GameObject itemObj = itemClone.gameObject;
 		itemObj.name = "Item_" + itemNo;
@@ -361,11 +359,11 @@ public class MultiManager : NetworkBehaviour {
 		//Instantiateとは「インスタンス化」と言う意味で、一つのオブジェクトの雛形から複製を作ります。
 		//複製するオブジェクトを今回はランダムで出現させたい為プレハブという物をつくりました。
 		//Itemを一つ作るとInstantiateで複製されより沢山オブジェクトが増えます。
-		ItemRapidFire itemClone = ((ItemRapidFire)Instantiate(
+		ItemRapidFire itemClone = Instantiate(
 			//生成するクローン元は引数noで決まる
 			itemRapidFire[no],
 			new Vector3(3f, appearancePosition, 0f),
-			Quaternion.identity));
+			Quaternion.identity);
 		//クローンを作ったのみなので以下は任意です
 		GameObject itemObj = itemClone.gameObject;
 		itemObj.name = "Item_" + itemNo;

@@ -29,13 +29,13 @@ public class PlayerMulti : NetworkBehaviour {
         // float comparison means the spawn point must be exactly -4.0.
         if (transform.position.y == -4.0f) {
             MultiManager.player_1 = this;
-            MultiManager.playerNetID_1 = base.netId;
+            MultiManager.playerNetID_1 = netId;
             this.gameObject.layer = LayerMask.NameToLayer("Player");
             // PlayerType 0 is player 1 on the "Player" layer, 1 is player 2 on "Enemy".
             tank.PlayerType = 0;
         } else {
             MultiManager.player_2 = this;
-            MultiManager.playerNetID_2 = base.netId;
+            MultiManager.playerNetID_2 = netId;
             this.gameObject.layer = LayerMask.NameToLayer("Enemy");
             tank.PlayerType = 1;
         }
@@ -57,7 +57,7 @@ public class PlayerMulti : NetworkBehaviour {
             return;
         }
 
-        MultiManager.myNetID = base.netId;
+        MultiManager.myNetID = netId;
 
         // UIの親オブジェクト
         GameObject _mBattleCanvas = GameObject.Find("MultiBattleUiCanvas");
@@ -182,9 +182,9 @@ public class PlayerMulti : NetworkBehaviour {
         // プレイヤー1の弾はスプリクトプレハブオブジェクトの方向ベクトルを逆向きに指定
         // プレイヤー2はオブジェクトの方向ベクトルを指定
         if (MultiManager.player_1 != null && MultiManager.player_2 != null) {
-            if (MultiManager.player_1.netId == base.netId) {
+            if (MultiManager.player_1.netId == netId) {
                 StartCoroutine(tank.MultiShot(tank.directionList[n2], transform, n2));
-            } else if (MultiManager.player_2.netId == base.netId) {
+            } else if (MultiManager.player_2.netId == netId) {
                 // Player 2 takes its direction from n1 but still passes n2 as the turret index.
                 StartCoroutine(tank.MultiShot(tank.directionList[n1], transform, n2));
             }
