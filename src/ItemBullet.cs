@@ -24,9 +24,9 @@ public class ItemBullet : NetworkBehaviour
         var col = c.GetComponent<Bullet> ();
 
         ChangeBulletAction (col);
-        // OnNetwork 0 and 2 are the local modes (2 being the tutorial); otherwise removal is
+        // OffNetwork and WaitBattle_CPU (the tutorial) are the local modes; otherwise removal is
         // routed through MultiManager so both peers stay in step.
-        if (Manager.OnNetwork == 0 || Manager.OnNetwork == 2)
+        if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             Destroy (c.gameObject);
             Destroy (this.gameObject);
@@ -47,7 +47,7 @@ public class ItemBullet : NetworkBehaviour
         var col = parentTrans.GetComponent<Bullet>();
 
         ChangeBulletAction(col);
-        if (Manager.OnNetwork == 0 || Manager.OnNetwork == 2)
+        if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             // The bullet is left alive for its lifeTime instead of removed at once, unlike the
             // collider path.
@@ -62,7 +62,7 @@ public class ItemBullet : NetworkBehaviour
 
     private void ChangeBulletAction(Bullet obj)
     {
-        if (Manager.OnNetwork == 0 || Manager.OnNetwork == 2)
+        if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             // playerType 0 is treated as the player's bullet; any other value goes to the enemy
             // tank.
@@ -74,7 +74,7 @@ public class ItemBullet : NetworkBehaviour
                 }
 
                 // Item 0 does not count toward the tutorial's bullet step.
-                if (Manager.OnNetwork == 2 && ItemNo != 0)
+                if (Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU && ItemNo != 0)
                 {
                     TutorialManager.tutorialBullet = true;
                 }

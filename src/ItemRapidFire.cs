@@ -22,7 +22,7 @@ public class ItemRapidFire : MonoBehaviour
         var col = c.GetComponent<Bullet> ();
 
         RapidChangeAction (col);
-        if (Manager.OnNetwork == 0 || Manager.OnNetwork == 2)
+        if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             Destroy (c.gameObject);
             Destroy (this.gameObject);
@@ -39,7 +39,7 @@ public class ItemRapidFire : MonoBehaviour
         Bullet col = parentTrans.GetComponent<Bullet>();
 
         RapidChangeAction (col);
-        if (Manager.OnNetwork == 0 || Manager.OnNetwork == 2)
+        if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             Destroy (parentTrans.gameObject, parentTrans.GetComponent<Bullet>().lifeTime);
             Destroy (this.gameObject);
@@ -55,11 +55,11 @@ public class ItemRapidFire : MonoBehaviour
     {
         // Each mode has its own manager, so the same change is forwarded to Manager,
         // TutorialManager or MultiManager.
-        if (Manager.OnNetwork == 0)
+        if (Manager.OnNetwork == (int)OnNetwork.OffNetwork)
         {
             FindObjectOfType<Manager> ().ChangeRapidFire (obj.playerType, rapidIinterval, itemTime);
         }
-        else if (Manager.OnNetwork == 2)
+        else if (Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             // The tutorial flag is set before the change is applied.
             TutorialManager.tutorialRapid = true;

@@ -22,7 +22,7 @@ public class ItemRecoverHP : MonoBehaviour
         Bullet col = c.GetComponent<Bullet> ();
 
         RecoverAction (col);
-        if (Manager.OnNetwork == 0 || Manager.OnNetwork == 2)
+        if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             Destroy (c.gameObject);
             Destroy (this.gameObject);
@@ -39,7 +39,7 @@ public class ItemRecoverHP : MonoBehaviour
         Bullet col = parentTrans.GetComponent<Bullet>();
         
         RecoverAction (col);
-        if (Manager.OnNetwork == 0 || Manager.OnNetwork == 2)
+        if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             Destroy(parentTrans.gameObject, parentTrans.GetComponent<Bullet>().lifeTime);
             Destroy(this.gameObject);
@@ -53,7 +53,7 @@ public class ItemRecoverHP : MonoBehaviour
     private void RecoverAction (Bullet obj)
     {
 
-        if (Manager.OnNetwork == 0 || Manager.OnNetwork == 2)
+        if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             if (obj.playerType == 0) {
                 // quantity is a percentage of max HP, rounded: with max 100 and quantity 25, 100 *
@@ -63,7 +63,7 @@ public class ItemRecoverHP : MonoBehaviour
                 if (HPManager.playerHP > HPManager.maxHPStatic) {
                     HPManager.playerHP = HPManager.maxHPStatic;
                 }
-                if (Manager.OnNetwork == 2) {
+                if (Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU) {
                     TutorialManager.tutorialRecover = true;
                 }
             } else {

@@ -54,7 +54,7 @@ public class MultiManager : NetworkBehaviour {
 	{
 		//マネージャーのインスタンスを代入
 		s_Instance = this;
-		Manager.OnNetwork = 1;
+		Manager.OnNetwork = (int)OnNetwork.OnNetwork;
 	}
 	
 	void Start ()

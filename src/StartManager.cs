@@ -94,8 +94,8 @@ public class StartManager : MonoBehaviour {
 
 	public void PushTutorialButton() {
 		topMenu.gameObject.SetActive(false);
-		// 2 marks tutorial play.
-		Manager.OnNetwork = 2;
+		// WaitBattle_CPU marks tutorial play.
+		Manager.OnNetwork = (int)OnNetwork.WaitBattle_CPU;
 		SceneManager.LoadScene("TutorialScene");
 	}
 
@@ -114,7 +114,7 @@ public class StartManager : MonoBehaviour {
 	void StartBattle(int level) {
 		// メニューを消して、バトルシーンに移行
 		topMenu.gameObject.SetActive(false);
-		Manager.OnNetwork = 0;			// ネットワークオフのバトルプレイ
+		Manager.OnNetwork = (int)OnNetwork.OffNetwork;			// ネットワークオフのバトルプレイ
 		// The level button's number 1 to 3 is passed on as the selected story.
 		CurrentState.SelectedStory = level;
 		SceneManager.LoadScene("BattleScene");
