@@ -55,8 +55,8 @@ public class FireBullet_test : MonoBehaviour
 
     public void FireButtonPush3 ()
     {
-        GameObject Obj3a = Instantiate (Bullet3, new Vector3(0f, -5f, 0f), Quaternion.Euler (0f, 0f, 270f));
-        iTween.MoveTo (Obj3a, iTween.Hash ("position", new Vector3 (0f, 5f, 0f), "time", bullet3Speed, "oncomplete", "DestroyBullet3", "oncompletetarget", this.gameObject, "oncompleteparams", Obj3a, "easeType", "linear"));
+        GameObject bullet3 = Instantiate (Bullet3, new Vector3(0f, -5f, 0f), Quaternion.Euler (0f, 0f, 270f));
+        iTween.MoveTo (bullet3, iTween.Hash ("position", new Vector3 (0f, 5f, 0f), "time", bullet3Speed, "oncomplete", "DestroyBullet3", "oncompletetarget", this.gameObject, "oncompleteparams", bullet3, "easeType", "linear"));
     }
 
     void DestroyBullet3 (GameObject obj)
@@ -66,9 +66,9 @@ public class FireBullet_test : MonoBehaviour
 
     public void FireButtonPush4 ()
     {
-        GameObject Obj3a = Instantiate (Bullet4, new Vector3(0f, -5f, 0f), Quaternion.Euler (0f, 0f, 270f));
+        GameObject bullet4 = Instantiate (Bullet4, new Vector3(0f, -5f, 0f), Quaternion.Euler (0f, 0f, 270f));
         // Bullet4 reuses bullet3Speed as its travel time.
-        iTween.MoveTo (Obj3a, iTween.Hash ("position", new Vector3 (0f, 5f, 0f), "time", bullet3Speed, "oncomplete", "DestroyBullet4", "oncompletetarget", this.gameObject, "oncompleteparams", Obj3a, "easeType", "linear"));
+        iTween.MoveTo (bullet4, iTween.Hash ("position", new Vector3 (0f, 5f, 0f), "time", bullet3Speed, "oncomplete", "DestroyBullet4", "oncompletetarget", this.gameObject, "oncompleteparams", bullet4, "easeType", "linear"));
     }
 
     void DestroyBullet4 (GameObject obj)
@@ -78,8 +78,8 @@ public class FireBullet_test : MonoBehaviour
 
     public void FireButtonPush5 ()
     {
-        GameObject Obj3a = Instantiate (Bullet5, new Vector3(0f, -5f, 0f), Quaternion.identity);
-        iTween.MoveTo (Obj3a, iTween.Hash ("position", new Vector3 (0f, 5f, 0f), "time", bullet5Speed, "oncomplete", "DestroyBullet5", "oncompletetarget", this.gameObject, "oncompleteparams", Obj3a, "easeType", "linear"));
+        GameObject bullet5 = Instantiate (Bullet5, new Vector3(0f, -5f, 0f), Quaternion.identity);
+        iTween.MoveTo (bullet5, iTween.Hash ("position", new Vector3 (0f, 5f, 0f), "time", bullet5Speed, "oncomplete", "DestroyBullet5", "oncompletetarget", this.gameObject, "oncompleteparams", bullet5, "easeType", "linear"));
     }
 
     void DestroyBullet5 (GameObject obj)

@@ -52,10 +52,10 @@ public class LobbyMenu : NetworkBehaviour
             var lobbyCanvas2 = lobbyMenu.FindChild ("LobbyCanvas/LobbyPanel2").GetComponent<RectTransform> ();
             lobbyCanvas2.gameObject.SetActive(true);
 
-            var aaaa = GameObject.Find ("ReadyButton").transform.FindChild ("Text").GetComponent<Text> ();
+            var readyButtonText = GameObject.Find ("ReadyButton").transform.FindChild ("Text").GetComponent<Text> ();
             // The ready label is reset so a previous "Cancel" does not carry over into a new
             // search.
-            aaaa.text = "READY";
+            readyButtonText.text = "READY";
 
             menuState = 1;
         } else if (menuState == 1) {
@@ -74,8 +74,8 @@ public class LobbyMenu : NetworkBehaviour
             topMenu = GameObject.Find("TopMenu").transform;
         }
         if (lobbyMenu == null) {
-            var a = GameObject.Find("LobbyManager").transform;
-            lobbyMenu = a.FindChild("LobbyMenu").transform;
+            var lobbyManagerTransform = GameObject.Find("LobbyManager").transform;
+            lobbyMenu = lobbyManagerTransform.FindChild("LobbyMenu").transform;
         }
     }
 
