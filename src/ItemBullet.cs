@@ -21,9 +21,9 @@ public class ItemBullet : NetworkBehaviour
 
     void OnTriggerEnter2D (Collider2D c)
     {
-        var col = c.GetComponent<Bullet> ();
+        var bullet = c.GetComponent<Bullet> ();
 
-        ChangeBulletAction (col);
+        ChangeBulletAction (bullet);
         // OffNetwork and WaitBattle_CPU (the tutorial) are the local modes; otherwise removal is
         // routed through MultiManager so both peers stay in step.
         if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
@@ -35,7 +35,7 @@ public class ItemBullet : NetworkBehaviour
         {
             // The first argument tells MultiManager the hit came from a collider (0) rather than
             // particles (1).
-            FindObjectOfType<MultiManager>().ItemDestroy(0, gameObject.name, col.playerType, col.name); 
+            FindObjectOfType<MultiManager>().ItemDestroy(0, gameObject.name, bullet.playerType, bullet.name); 
         }
     }
 
@@ -44,9 +44,9 @@ public class ItemBullet : NetworkBehaviour
         // The particle object sits two levels below the object carrying Bullet, so the hierarchy
         // must keep that depth.
         Transform parentTrans = c.transform.parent.transform.parent;
-        var col = parentTrans.GetComponent<Bullet>();
+        var bullet = parentTrans.GetComponent<Bullet>();
 
-        ChangeBulletAction(col);
+        ChangeBulletAction(bullet);
         if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             // The bullet is left alive for its lifeTime instead of removed at once, unlike the
@@ -56,7 +56,7 @@ public class ItemBullet : NetworkBehaviour
         }
         else
         {
-            FindObjectOfType<MultiManager>().ItemDestroy (1, gameObject.name, col.playerType, col.name); 
+            FindObjectOfType<MultiManager>().ItemDestroy (1, gameObject.name, bullet.playerType, bullet.name); 
         }
     }
 

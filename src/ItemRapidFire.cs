@@ -19,9 +19,9 @@ public class ItemRapidFire : MonoBehaviour
 
     void OnTriggerEnter2D (Collider2D c)
     {
-        var col = c.GetComponent<Bullet> ();
+        var bullet = c.GetComponent<Bullet> ();
 
-        RapidChangeAction (col);
+        RapidChangeAction (bullet);
         if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             Destroy (c.gameObject);
@@ -29,16 +29,16 @@ public class ItemRapidFire : MonoBehaviour
         }
         else
         {
-            FindObjectOfType<MultiManager>().ItemDestroy(0, gameObject.name, col.playerType, col.name); 
+            FindObjectOfType<MultiManager>().ItemDestroy(0, gameObject.name, bullet.playerType, bullet.name); 
         }
     }
 
     void OnParticleCollision(GameObject c)
     {
         Transform parentTrans = c.transform.parent.transform.parent;
-        Bullet col = parentTrans.GetComponent<Bullet>();
+        Bullet bullet = parentTrans.GetComponent<Bullet>();
 
-        RapidChangeAction (col);
+        RapidChangeAction (bullet);
         if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             Destroy (parentTrans.gameObject, parentTrans.GetComponent<Bullet>().lifeTime);
@@ -47,7 +47,7 @@ public class ItemRapidFire : MonoBehaviour
         else
         {
             // Type 1 marks a particle hit for MultiManager, matching the pickup's other handlers.
-            FindObjectOfType<MultiManager>().ItemDestroy(1, gameObject.name, col.playerType, col.name); 
+            FindObjectOfType<MultiManager>().ItemDestroy(1, gameObject.name, bullet.playerType, bullet.name); 
         }
     }
 

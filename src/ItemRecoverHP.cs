@@ -19,9 +19,9 @@ public class ItemRecoverHP : MonoBehaviour
 
     void OnTriggerEnter2D (Collider2D c)
     {
-        Bullet col = c.GetComponent<Bullet> ();
+        Bullet bullet = c.GetComponent<Bullet> ();
 
-        RecoverAction (col);
+        RecoverAction (bullet);
         if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             Destroy (c.gameObject);
@@ -29,16 +29,16 @@ public class ItemRecoverHP : MonoBehaviour
         }
         else
         {
-            FindObjectOfType<MultiManager>().ItemDestroy(0, gameObject.name, col.playerType, col.name); 
+            FindObjectOfType<MultiManager>().ItemDestroy(0, gameObject.name, bullet.playerType, bullet.name); 
         }
     }
 
     void OnParticleCollision(GameObject c)
     {
         Transform parentTrans = c.transform.parent.transform.parent;
-        Bullet col = parentTrans.GetComponent<Bullet>();
+        Bullet bullet = parentTrans.GetComponent<Bullet>();
         
-        RecoverAction (col);
+        RecoverAction (bullet);
         if (Manager.OnNetwork == (int)OnNetwork.OffNetwork || Manager.OnNetwork == (int)OnNetwork.WaitBattle_CPU)
         {
             Destroy(parentTrans.gameObject, parentTrans.GetComponent<Bullet>().lifeTime);
@@ -46,7 +46,7 @@ public class ItemRecoverHP : MonoBehaviour
         } 
         else
         {
-            FindObjectOfType<MultiManager>().ItemDestroy(1, gameObject.name, col.playerType, col.name); 
+            FindObjectOfType<MultiManager>().ItemDestroy(1, gameObject.name, bullet.playerType, bullet.name); 
         }
     }
 
