@@ -284,11 +284,11 @@ public class Manager : MonoBehaviour {
         // not at all once a restart has begun the next round.
         yield return new WaitForSeconds(1.5F);
         if (OnBattle == 0) { yield break; }
-        RatateObj(PlayerWithStand);
-        RatateObj(EnemyWithStand);
-        RatateObj(PlayerTearWithStand);
-        RatateObj(EnemyTearWithStand);
-        RatateObj(TankWithStand);
+        RotateObj(PlayerWithStand);
+        RotateObj(EnemyWithStand);
+        RotateObj(PlayerTearWithStand);
+        RotateObj(EnemyTearWithStand);
+        RotateObj(TankWithStand);
 
         UnityAds.DispAds();
     }
@@ -300,13 +300,13 @@ public class Manager : MonoBehaviour {
 
     /// <summary>
     /// Re-queues itself through oncomplete, giving one full turn every 7 s, until OnBattle goes
-    /// back to 0. The "RatateObj" string must keep matching this method name.
+    /// back to 0. The "RotateObj" string must keep matching this method name.
     /// </summary>
-    void RatateObj(GameObject obj)
+    void RotateObj(GameObject obj)
     {
 
         if (OnBattle == 0){return;}
-        iTween.RotateAdd(obj, iTween.Hash("y", 360, "time", 7F, "oncomplete", "RatateObj", "oncompletetarget", this.gameObject, "oncompleteparams", obj, "easeType", "linear"));
+        iTween.RotateAdd(obj, iTween.Hash("y", 360, "time", 7F, "oncomplete", "RotateObj", "oncompletetarget", this.gameObject, "oncompleteparams", obj, "easeType", "linear"));
     }
 
     public void PushReturnStartSceneBtn(){

@@ -145,11 +145,11 @@ public class ResultManager : MonoBehaviour {
 		yield return new WaitForSeconds(1.5f);
 
 		// 回転
-		RatateObj(PlayerWithStand);
-		RatateObj(EnemyWithStand);
-		RatateObj(PlayerTearWithStand);
-		RatateObj(EnemyTearWithStand);
-		RatateObj(TankWithStand);
+		RotateObj(PlayerWithStand);
+		RotateObj(EnemyWithStand);
+		RotateObj(PlayerTearWithStand);
+		RotateObj(EnemyTearWithStand);
+		RotateObj(TankWithStand);
 
 		UnityAds.DispAds();
 	}
@@ -164,11 +164,11 @@ public class ResultManager : MonoBehaviour {
 	/// <summary>
 	/// Adds one full turn over 7 seconds with linear easing so repeated turns join without a pause.
 	/// </summary>
-	void RatateObj(GameObject obj) {
+	void RotateObj(GameObject obj) {
 		iTween.RotateAdd(obj, iTween.Hash(
 			"y", 360,
 			"time", 7.0f,
-			"oncomplete", "RatateObj",
+			"oncomplete", "RotateObj",
 			"oncompletetarget", this.gameObject,
 			"oncompleteparams", obj,
 			"easeType", "linear"
